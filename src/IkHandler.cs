@@ -29,7 +29,7 @@ public class IkHandler : MonoBehaviour {
         _localIputHandler = GetComponent<InputHandler>();
     }
 
-    void Sample()
+    void Update()
     {
         if (!_states._gunEquipped || _localAnimationsHandler._currentBaseState.IsName("Break Neck"))
             return;

@@ -64,6 +64,7 @@ public class MainMenuManager : MonoBehaviour
 	// Initializers
 	void Start ()
 	{
+		Time.timeScale = 1.0f;
 		instance = this;
 		reward = false;
 		_inappReference = GetComponent<InappPurchases> ();
