@@ -41,6 +41,11 @@ public static class Host
     public static void Frame()
     {
         Engine.Frame(FrameTime);
+        LoadAskedScene();
+    }
+
+    static void LoadAskedScene()
+    {
         if (Application.requestedLevel != null)
             Load(Application.requestedLevel);
     }
@@ -72,8 +77,7 @@ public static class Host
             if (_parameters.Length == 0 && _argument != null)
                 EventSystem.current.SetSelectedGameObject(Find(_argument));
             _method.Invoke(Get(_type), _parameters.Select(p => _argument == null ? p.DefaultValue : Convert(_argument, p.ParameterType)).ToArray());
-            if (Application.requestedLevel != null)
-                Load(Application.requestedLevel);
+            LoadAskedScene();
         }
     }
 
