@@ -270,6 +270,7 @@ public class MainMenuManager : MonoBehaviour
 	}
 	public void OnQuitNo ()
 	{
+		CancelInvoke ("quit_ads");
 		if (PlayerPrefs.GetInt ("Remove Adds", 0) == 0) {
 			AdsManager.Instance.HideBanner();
 		}

@@ -35,6 +35,8 @@ namespace UnityEngine
 
         public void Invoke(string _method, float _seconds) => Engine._invokes.Add((this, _method, Time.time + _seconds));
 
+        public void CancelInvoke(string _method) => Engine._invokes.RemoveAll(i => i._target == this && i._method == _method);
+
         public static void print(object _message) => Console.WriteLine(_message);
 
         internal void Send(string _message) =>
