@@ -134,11 +134,10 @@ public class Gamemanager : MonoBehaviour
 
     void initializeLevel()
     {
-        _nextButton.SetActive(PlayerPrefs.GetInt("Level", 0) < 14 ? true : false);
+        _nextButton.SetActive(PlayerPrefs.GetInt("Level", 0) < 14);
         _alarmStatus = false;
-        int _localIndex = PlayerPrefs.GetInt("Level", 0);
-        Levels _localLevel = _levels[_localIndex];
-        _playerMapMark.transform.localScale = _localLevel._playerMapMarkScale;
+        Levels _localLevel = _levels[PlayerPrefs.GetInt("Level", 0)];
+        _playerMapMark.localScale = _localLevel._playerMapMarkScale;
         _loseOnAlarm = _localLevel._alarmLose;
         _playerTransform.position = _localLevel._referencePosition.position;
         _playerTransform.rotation = _localLevel._referencePosition.rotation;
@@ -256,8 +255,7 @@ public class Gamemanager : MonoBehaviour
 
         if (!_alarmStatus)
             return;
-        bool _alarmSetLocal = (_alarmStatus && _loseOnAlarm && _camLose);
-        if (_alarmSetLocal && !_alarmLoseMessage)
+        if (_alarmStatus && _loseOnAlarm && _camLose && !_alarmLoseMessage)
         {
             Invoke("loseGame", 2.0f);
             _alarmLoseMessage = true;
@@ -296,14 +294,14 @@ public class Gamemanager : MonoBehaviour
     public void OnCrouching()
     {
         _uiAudioSource.PlayOneShot(_buttonClickSound);
-        StateManager._instance._crouching = (StateManager._instance._crouching ? false : true);
+        StateManager._instance._crouching = !StateManager._instance._crouching;
         _crouchingSprite.defaultColor = (StateManager._instance._crouching ? Color.red : Color.white);
     }
 
     public void OnRunning()
     {
         _uiAudioSource.PlayOneShot(_buttonClickSound);
-        StateManager._instance._walk = (StateManager._instance._walk ? false : true);
+        StateManager._instance._walk = !StateManager._instance._walk;
         _runningSprite.defaultColor = (StateManager._instance._walk ? Color.white : Color.red);
     }
 

@@ -37,8 +37,7 @@ public class HandleAnimations : MonoBehaviour
             if (_states._fighting)
                 return;
             float m = Mathf.Abs(_states._horizontal) + Mathf.Abs(_states._vertical);
-            bool _localCheck = _states._walk;
-            m = m > 0 ? (_localCheck || _states._aiming ? 0.5f : 1) : m;
+            m = m > 0 ? (_states._walk || _states._aiming ? 0.5f : 1) : m;
             _anim.SetFloat(AnimatorHashes._forward, m, 0.1f, Time.deltaTime);
         }
     }

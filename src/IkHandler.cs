@@ -58,10 +58,8 @@ public class IkHandler : MonoBehaviour {
         _lookWeight = Mathf.Lerp(_lookWeight, _targetWeight, Time.deltaTime * desiredWeight);
         _rightHandIkWeight = _lookWeight;
 
-        float _localCheck = _states._aiming ? 1.0f : 0.0f;
-
         if (!_states._reloading)
-            _leftHandIkWeight = _localCheck - _anim.GetFloat(AnimatorHashes._leftHandIkWeightHandle);
+            _leftHandIkWeight = (_states._aiming ? 1.0f : 0.0f) - _anim.GetFloat(AnimatorHashes._leftHandIkWeightHandle);
         else
             _leftHandIkWeight = 0.0f;
 
@@ -72,7 +70,7 @@ public class IkHandler : MonoBehaviour {
     {
         _aimHelper.position = Vector3.Lerp(_aimHelper.position, _states._lookPosition, Time.deltaTime * 5.0f);
         _weaponHolder.LookAt(_aimHelper.position);
-        _rightHandIkTarget.parent.transform.LookAt(_aimHelper.position);
+        _rightHandIkTarget.parent.LookAt(_aimHelper.position);
     }
 
     void OnAnimatorIK()
@@ -98,9 +96,7 @@ public class IkHandler : MonoBehaviour {
             return;
         }
         _anim.SetLookAtWeight(_lookWeight, _bodyWeight, _headWeight, _headWeight, _clampWeight);
-        
-        Vector3 _localPosition = _states._lookPosition;
-        _anim.SetLookAtPosition(_overrideLookTarget != null ? _overrideLookTarget.position : _localPosition);
+        _anim.SetLookAtPosition(_overrideLookTarget != null ? _overrideLookTarget.position : _states._lookPosition);
 
         if (_leftHandIkTarget)
         {
