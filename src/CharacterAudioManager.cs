@@ -78,9 +78,9 @@ public class CharacterAudioManager : MonoBehaviour {
         }
     }
 
-    void playFootStepSound(float _soundThreshHold)
+    void playFootStepSound(float _soundThreshold)
     {
-        if (_localLengthCount >= _soundThreshHold)
+        if (_localLengthCount >= _soundThreshold)
         {
             _footStepsAudioSource.PlayOneShot(_playerFootStepClips[_localFootStepIndex]);
             _localFootStepIndex = (_localFootStepIndex + 1 >= _playerFootStepClips.Length) ? 0 : _localFootStepIndex + 1;

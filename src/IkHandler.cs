@@ -19,14 +19,14 @@ public class IkHandler : MonoBehaviour {
 
     Transform _aimHelper;
     HandleAnimations _localAnimationsHandler;
-    InputHandler _localIputHandler;
+    InputHandler _localInputHandler;
     void Start()
     {
         _aimHelper = new GameObject().transform;
         _anim = GetComponent<Animator>();
         _states = GetComponent<StateManager>();
         _localAnimationsHandler = GetComponent<HandleAnimations>();
-        _localIputHandler = GetComponent<InputHandler>();
+        _localInputHandler = GetComponent<InputHandler>();
     }
 
     void Update()
@@ -54,8 +54,8 @@ public class IkHandler : MonoBehaviour {
         else{
             _targetWeight = 0.0f;
         }
-        float desiredWeight = _states._aiming ? 5 : 30;
-        _lookWeight = Mathf.Lerp(_lookWeight, _targetWeight, Time.deltaTime * desiredWeight);
+        float _localLerpSpeed = _states._aiming ? 5 : 30;
+        _lookWeight = Mathf.Lerp(_lookWeight, _targetWeight, Time.deltaTime * _localLerpSpeed);
         _rightHandIkWeight = _lookWeight;
 
         if (!_states._reloading)
@@ -83,13 +83,13 @@ public class IkHandler : MonoBehaviour {
                 float _localLeftValWeight = _anim.GetFloat(AnimatorHashes._leftHandIKWeight);
                 float _localRightValWeight = _anim.GetFloat(AnimatorHashes._rightHandIKWeight);
                 _anim.SetIKPositionWeight(AvatarIKGoal.LeftHand, _localLeftValWeight);
-                _anim.SetIKPosition(AvatarIKGoal.LeftHand, _localIputHandler._enemyReference._enemyTakeDownLeftHand.position);
+                _anim.SetIKPosition(AvatarIKGoal.LeftHand, _localInputHandler._enemyReference._enemyTakeDownLeftHand.position);
                 _anim.SetIKRotationWeight(AvatarIKGoal.LeftHand, _localLeftValWeight);
-                _anim.SetIKRotation(AvatarIKGoal.LeftHand, _localIputHandler._enemyReference._enemyTakeDownLeftHand.rotation);
+                _anim.SetIKRotation(AvatarIKGoal.LeftHand, _localInputHandler._enemyReference._enemyTakeDownLeftHand.rotation);
                 _anim.SetIKPositionWeight(AvatarIKGoal.RightHand, _localRightValWeight);
-                _anim.SetIKPosition(AvatarIKGoal.RightHand, _localIputHandler._enemyReference._enemyTakeDownRightHand.position);
+                _anim.SetIKPosition(AvatarIKGoal.RightHand, _localInputHandler._enemyReference._enemyTakeDownRightHand.position);
                 _anim.SetIKRotationWeight(AvatarIKGoal.RightHand, _localRightValWeight);
-                _anim.SetIKRotation(AvatarIKGoal.RightHand, _localIputHandler._enemyReference._enemyTakeDownRightHand.rotation);
+                _anim.SetIKRotation(AvatarIKGoal.RightHand, _localInputHandler._enemyReference._enemyTakeDownRightHand.rotation);
             }
             else
                 _states._takingDown = false;

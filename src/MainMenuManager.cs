@@ -219,11 +219,11 @@ public class MainMenuManager : MonoBehaviour
 			
 		}
 		// The interstitial shows at 1.5s, while the loading window is up. The scene loads at 3s.
-		Invoke("loading1", 1.5f);
+		Invoke("loading_ads", 1.5f);
 		Invoke ("loading", 3);
 	}
 
-	void loading1()
+	void loading_ads()
 	{
 		if (PlayerPrefs.GetInt ("Remove Adds", 0) == 0) {
 			AdsManager.Instance.ShowInterstitial();
