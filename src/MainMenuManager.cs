@@ -146,9 +146,9 @@ public class MainMenuManager : MonoBehaviour
 		}
 	}
 
-	private void windowManager (GameObject _targetWindow, GameObject _currentWindows)
+	private void windowManager (GameObject _targetWindow, GameObject _currentWindow)
 	{
-		_currentWindows.SetActive (false);
+		_currentWindow.SetActive (false);
 		_targetWindow.SetActive (true);
 	}
 
